@@ -105,8 +105,7 @@ using UnityEngine;
         {
             using (AndroidJavaClass jc = new AndroidJavaClass("cn.pridelio.Wrapper"))
             {
-            // Unlike the other bridges, this uses Call rather than CallStatic on the class handle.
-            jc.Call("IsavePicture", picname);
+            jc.CallStatic("IsavePicture", picname);
             }
         }
     	//显示恢复按钮
