@@ -197,6 +197,9 @@ public class SevenDayConnect : MonoBehaviour
 
 		noConnectObj.SetActive(false);
 		onlineVisible.SetActive(true);
+		// Checked before the streak is read, as a missed day resets it.
+		//判断是为今天是否能领取奖励
+		bool tempIsToday = HaveNewDay();
 		int dayNum = GameManager.Instance._player.playerForever._sevenDayNum;
 		// Day-3 and day-7 outfit hints show when the claim for that day is pending and the outfit
 		// is not yet owned; dayNum is the count already claimed, so 2 means day 3 is next.
@@ -208,8 +211,6 @@ public class SevenDayConnect : MonoBehaviour
 		{
 			gift2.SetActive(true);
 		}
-		//判断是为今天是否能领取奖励
-		bool tempIsToday = HaveNewDay();
 		// Caps at seven so a finished streak shows all days as claimed and none as claimable.
 		if (dayNum > 7)
 		{
