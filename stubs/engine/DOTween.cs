@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-	public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+	public enum LogBehaviour { Verbose }
 
 	public static class DOTween
 	{
