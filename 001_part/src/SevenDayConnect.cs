@@ -42,6 +42,7 @@ public class SevenDayConnect : MonoBehaviour
 	private int giveCount;
 	private bool startUpdate;
 	private float updateOutTime;
+	private IEnumerator getRoutine;
 	/// <summary>
 	/// When true the panel opens only if a new day has come; when false it always shows the reward
 	/// UI and shows the no-connection notice on failure.
@@ -71,7 +72,7 @@ public class SevenDayConnect : MonoBehaviour
 	}
 	void CheckNewDay()
 	{
-		StartCoroutine(GET(timeHttpStr));
+		StartCoroutine(getRoutine = GET(timeHttpStr));
 		// Arms the FixedUpdate timeout; a successful response clears startUpdate before the
 		// timeout fires.
 		updateOutTime = 0;
@@ -90,9 +91,7 @@ public class SevenDayConnect : MonoBehaviour
 			{
 
 				startUpdate = false;
-				// StopCoroutine is given a new enumerator here, so it does not stop the request
-				// already running.
-				StopCoroutine(GET(timeHttpStr));
+				StopCoroutine(getRoutine);
 				noConnect();
 
 			}
@@ -101,7 +100,7 @@ public class SevenDayConnect : MonoBehaviour
 
 	IEnumerator GET(string url)
 	{
-		WWW www = new WWW(url);
+		using WWW www = new WWW(url);
 		yield return www;
 		if (www.error != null)
 		{
@@ -347,7 +346,7 @@ public class SevenDayConnect : MonoBehaviour
 
 	public void functionQuit()
 	{
-		StopCoroutine(GET(timeHttpStr));
+		StopCoroutine(getRoutine);
 		sevenPanel.GetComponent<Animator>().SetTrigger("popOut");
 		// Waits for the popOut animation before hiding the panel.
 		Invoke("deletThis", 0.33f);

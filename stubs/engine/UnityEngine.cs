@@ -244,7 +244,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A GET of the URL; done when the answer or the error has come.</summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
 		readonly Task request;
@@ -268,6 +268,8 @@ namespace UnityEngine
 		public string text { get; private set; }
 		public string error { get; private set; }
 		public bool isDone => request.IsCompleted;
+
+		public void Dispose() { }
 	}
 
 	/// <summary>Reaches a class of the host by its full name among the loaded classes; its static methods by their exact names.</summary>
