@@ -236,11 +236,10 @@ namespace UnityEngine
 
 	public class Camera : Behaviour { }
 
-	/// <summary>Remembers the last trigger; nothing animates.</summary>
+	/// <summary>Nothing animates.</summary>
 	public class Animator : Behaviour
 	{
-		public string lastTrigger;
-		public void SetTrigger(string name) => lastTrigger = name;
+		public void SetTrigger(string name) { }
 	}
 
 	/// <summary>A GET of the URL; done when the answer or the error has come.</summary>
