@@ -37,7 +37,7 @@ public class SevenDayConnect : MonoBehaviour
 	/// </summary>
 	public string timeHttpStr = "http://time.example/deploy/timestamp.php";
 	public int timeOutSecond = 5;
-	int getTimeStap;
+	int serverTime;
 	private string giveType = string.Empty;
 	private int giveCount;
 	private bool startUpdate;
@@ -115,7 +115,7 @@ public class SevenDayConnect : MonoBehaviour
 		{
 			startUpdate = false;
 			// A non-numeric body throws here and the panel is not shown.
-			getTimeStap = int.Parse(www.text.ToString());
+			serverTime = int.Parse(www.text);
 			if (ischeck)
 			{
 				if (HaveNewDay())
@@ -166,22 +166,22 @@ public class SevenDayConnect : MonoBehaviour
 	//判断是否是新的一天（第三天登录判断）
 	private bool HaveNewDay()
 	{
-		int localDateTime = GameManager.Instance._player.playerForever._localSaveTime;
+		int savedTime = GameManager.Instance._player.playerForever._localSaveTime;
 		// Start of the day after the last claim, in UTC day steps: saved 100000 gives 100000 -
 		// 13600 + 86400 = 172800.
-		int localABS = localDateTime - localDateTime % 86400 + 86400;
+		int nextDayStart = savedTime - savedTime % 86400 + 86400;
 		// A zero save time means nothing was ever claimed, so any server time counts as a new day.
-		if (localDateTime == 0)
+		if (savedTime == 0)
 		{
 			return true;
 		}
-		else if (getTimeStap > localABS + 86400)
+		else if (serverTime > nextDayStart + 86400)
 		{
 			GameManager.Instance._player.playerForever._sevenDayNum = 0;
 			GameManager.Instance._player.playerForever._dailyDaysBreak = true;
 			return true;
 		}
-		else if (getTimeStap > localABS)
+		else if (serverTime > nextDayStart)
 		{
 			return true;
 		}
@@ -324,7 +324,7 @@ public class SevenDayConnect : MonoBehaviour
 		}
 		// Saving the server time marks today claimed, so HaveNewDay returns false until the next
 		// day boundary.
-		GameManager.Instance._player.playerForever._localSaveTime = getTimeStap;
+		GameManager.Instance._player.playerForever._localSaveTime = serverTime;
 		GameManager.Instance._player.playerForever._sevenDayNum++;
 		// Only the exact string gold grants gold; every other type grants diamonds.
 		if (giveType == "gold")
