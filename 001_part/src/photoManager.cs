@@ -280,11 +280,11 @@ public class photoManager : MonoBehaviour
 	//生成CG解锁btn
 	void creatButtonWithID(Dictionary<string, string> tempDict)
 	{
-		int CGID = int.Parse(tempDict["ID"].ToString());
+		int CGID = int.Parse(tempDict["ID"]);
 		GameObject tempPhotoButton = Instantiate(preButton);
 		tempPhotoButton.transform.SetParent(itemContent.transform);
 		tempPhotoButton.GetComponent<photoMenuItem>().CGID = CGID;
-		tempPhotoButton.GetComponent<photoMenuItem>().unlockStr = tempDict["unlock"].ToString();
+		tempPhotoButton.GetComponent<photoMenuItem>().unlockStr = tempDict["unlock"];
 		// Unlock state comes from the saved _CGArray, which holds IDs as strings.
 		if (GameManager.Instance._player.playerForever._CGArray.Contains(CGID.ToString()))
 		{
@@ -301,7 +301,7 @@ public class photoManager : MonoBehaviour
 			//未解锁
 			tempPhotoButton.GetComponent<Button>().onClick.AddListener(delegate ()
 			{
-				functionUnlck(tempDict["unlock"].ToString());
+				functionUnlck(tempDict["unlock"]);
 
 			});
 		}
@@ -312,12 +312,12 @@ public class photoManager : MonoBehaviour
 	void creatENdButtonWithID(Dictionary<string, string> tempDict)
 	{
 		// Endings share the _CGArray unlock list and the cgicon and cg sprite paths with pictures.
-		int CGID = int.Parse(tempDict["ID"].ToString());
+		int CGID = int.Parse(tempDict["ID"]);
 		GameObject tempPhotoButton = Instantiate(preEndButton);
 		tempPhotoButton.transform.SetParent(itemContent.transform);
 		tempPhotoButton.GetComponent<photoMenuItem>().CGID = CGID;
-		tempPhotoButton.GetComponent<photoMenuItem>().unlockStr = tempDict["unlock"].ToString();
-		tempPhotoButton.GetComponent<photoMenuItem>().nameStr = tempDict["name"].ToString();
+		tempPhotoButton.GetComponent<photoMenuItem>().unlockStr = tempDict["unlock"];
+		tempPhotoButton.GetComponent<photoMenuItem>().nameStr = tempDict["name"];
 		if (GameManager.Instance._player.playerForever._CGArray.Contains(CGID.ToString()))
 		{
 			//已解锁
@@ -333,7 +333,7 @@ public class photoManager : MonoBehaviour
 			//未解锁
 			tempPhotoButton.GetComponent<Button>().onClick.AddListener(delegate ()
 			{
-				functionUnlck(tempDict["unlock"].ToString());
+				functionUnlck(tempDict["unlock"]);
 			});
 		}
 
@@ -400,8 +400,7 @@ public class photoManager : MonoBehaviour
 		foreach (Dictionary<string, string> tempDict in StoryArray)
 		{
 			// Every story row needs an integer NPC column, or the parse throws.
-			int temp = int.Parse(tempDict["NPC"].ToString());
-			if (temp == NPCID)
+			if (int.Parse(tempDict["NPC"]) == NPCID)
 			{
 				temStoryArray.Add(tempDict);
 			}
@@ -422,8 +421,8 @@ public class photoManager : MonoBehaviour
 			GameObject tempPhotoButton = Instantiate(preNPCButton);
 			tempPhotoButton.transform.SetParent(NPCContent.transform);
 
-			int eventid = int.Parse(tempDict["eventID"].ToString());
-			int ageID = int.Parse(tempDict["age"].ToString());
+			int eventid = int.Parse(tempDict["eventID"]);
+			int ageID = int.Parse(tempDict["age"]);
 			// Locked events get a button with no click listener.
 			if (GameManager.Instance._player.playerForever._StoryArray.Contains(eventid.ToString()))
 			{
@@ -474,7 +473,6 @@ public class photoManager : MonoBehaviour
 	public void functionBigCG(int CGID, Vector3 position)
 	{
 		Vector2 temposition;
-		temposition = new Vector2();
 		// Turns the button's screen position into canvas local space so the picture grows out of
 		// the tapped button.
 		RectTransformUtility.ScreenPointToLocalPointInRectangle(thisCanvas.transform as RectTransform, new Vector2(position.x, position.y), thisCanvas.GetComponent<Camera>(), out temposition);
