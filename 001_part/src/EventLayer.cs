@@ -10,8 +10,8 @@ public class EventLayer : MonoBehaviour
 
 	public void setStoryMode(int age, int mode)
 	{
-		loadCsv tempCVS = new loadCsv();
-		foreach (Dictionary<string, string> tempDict in tempCVS.readCSVForArray("storyEvent"))
+		loadCsv tempCsv = new loadCsv();
+		foreach (Dictionary<string, string> tempDict in tempCsv.readCSVForArray("storyEvent"))
 		{
 			if (tempDict["eventID"] == _eventID.ToString() && tempDict["age"] == age.ToString())
 			{

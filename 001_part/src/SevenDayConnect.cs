@@ -215,8 +215,8 @@ public class SevenDayConnect : MonoBehaviour
 		{
 			dayNum = 7;
 		}
-		loadCsv tempCVS = new loadCsv();
-		List<Dictionary<string, string>> tempList = new List<Dictionary<string, string>>(tempCVS.readCSVForArray("denglu"));
+		loadCsv tempCsv = new loadCsv();
+		List<Dictionary<string, string>> tempList = new List<Dictionary<string, string>>(tempCsv.readCSVForArray("denglu"));
 
 		// Expects at least seven rows in the denglu table, each with count and type columns.
 		for (int i = 0; i < 7; i++)

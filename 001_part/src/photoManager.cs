@@ -54,8 +54,8 @@ public class photoManager : MonoBehaviour
 		CGArray.Clear();
 		ENDArray.Clear();
 		StoryArray.Clear();
-		loadCsv tempCVS = new loadCsv();
-		List<Dictionary<string, string>> tempListCG = new List<Dictionary<string, string>>(tempCVS.readCSVForArray("photoCG"));
+		loadCsv tempCsv = new loadCsv();
+		List<Dictionary<string, string>> tempListCG = new List<Dictionary<string, string>>(tempCsv.readCSVForArray("photoCG"));
 		foreach (Dictionary<string, string> tempDict in tempListCG)
 		{
 			if (ismale)
@@ -74,7 +74,7 @@ public class photoManager : MonoBehaviour
 				}
 			}
 		}
-		List<Dictionary<string, string>> tempListEND = new List<Dictionary<string, string>>(tempCVS.readCSVForArray("photoEND"));
+		List<Dictionary<string, string>> tempListEND = new List<Dictionary<string, string>>(tempCsv.readCSVForArray("photoEND"));
 		foreach (Dictionary<string, string> tempDict in tempListEND)
 		{
 			if (ismale)
@@ -93,7 +93,7 @@ public class photoManager : MonoBehaviour
 				}
 			}
 		}
-		List<Dictionary<string, string>> tempListStory = new List<Dictionary<string, string>>(tempCVS.readCSVForArray("photoStory"));
+		List<Dictionary<string, string>> tempListStory = new List<Dictionary<string, string>>(tempCsv.readCSVForArray("photoStory"));
 		foreach (Dictionary<string, string> tempDict in tempListStory)
 		{
 			if (ismale)
